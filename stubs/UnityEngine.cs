@@ -236,7 +236,6 @@ public static class Time
 
 public enum KeyCode { None, Escape }
 
-// The start sets what goes down for one frame; the frame clears it.
 public static class Input
 {
     public static int Button = -1;

@@ -34,7 +34,7 @@ public class GameTests
         Assert.NotEqual(alpha, text.color.a);
         string said = Run("click 9 9", "click 9 9", "wait 0.3");
         InScene("Menu");
-        Assert.Equal("sound Click\nscene Level1\n", said + Run("wait 1"));
+        Assert.Equal("sound Click\nscene Level1\n", said + Run("wait 0.2"));
     }
 
     [Fact]
@@ -45,12 +45,13 @@ public class GameTests
         Assert.DoesNotContain(Host.Objects, o => o.name == "Mirror");
         Run("wait 0.04");
         Transform mirror = Find("Mirror");
+        Quaternion turn = mirror.rotation;
         Assert.Equal(15f, mirror.position.z);
         Assert.InRange(mirror.position.x, -15f, 15f);
         Run("wait 1");
         Assert.Equal(2, Host.Objects.Count(o => o.name == "Mirror"));
         Assert.True(mirror.position.z < 14f);
-        Assert.NotEqual(0.0, Program.Turn(mirror));
+        Assert.NotEqual(turn, mirror.rotation);
         mirror.position = new Vector3(0f, 0f, -29.99f);
         Run("wait 0.1");
         Assert.DoesNotContain(mirror.gameObject, Host.Objects);
@@ -109,7 +110,7 @@ public class GameTests
     public void ClicksTurnTheMirrorUnderThem()
     {
         Program.Open(1);
-        Run("wait 5", "click 320 240", "rclick 320 69", "click 20 20");
+        Run("wait 5", "click 320 240", "rclick 320 69", "click 20 20", "click 192 240");
         Assert.Equal(30.0, Program.Turn(Find("Mirror 1")));
         Assert.Equal(45.0, Program.Turn(Find("Mirror 2")));
     }
@@ -129,6 +130,8 @@ public class GameTests
         Run("wait 0.5");
         Assert.True(phylon.Hit);
         Assert.InRange(material.color.g, phylon.ClearColor.g + 0.1f, phylon.HitColor.g - 0.1f);
+        Run("wait 1.6");
+        Assert.False(phylon.Hit);
     }
 
     [Fact]
