@@ -132,15 +132,13 @@ public static class Program
     // The Glass on the default layer bounces the beam; the Handle on layer 8 takes clicks.
     static GameObject MakeMirror(string name, float x, float z, float turn)
     {
-        GameObject root = new GameObject(name, typeof(Mirror));
+        GameObject root = Make(name, x, 0f, z, turn, typeof(Mirror));
         foreach (int layer in new[] { 0, 8 })
         {
             GameObject part = new GameObject(layer == 0 ? "Glass" : "Handle") { tag = "Mirror", layer = layer };
             part.AddComponent<BoxCollider>().size = layer == 0 ? new Vector3(3f, 1f, 0.2f) : new Vector3(3.2f, 1.2f, 1f);
             part.transform.parent = root.transform;
         }
-        root.transform.position = new Vector3(x, 0f, z);
-        root.transform.rotation = Quaternion.Euler(0f, turn, 0f);
         return root;
     }
 }
