@@ -59,11 +59,15 @@ public static class Program
     {
         foreach (GameObject o in Host.Objects.Where(o => o.activeInHierarchy))
         {
+            string text = o.name + " at " + o.transform.position + " turn " + Turn(o.transform);
             Renderer ren = o.GetComponent<Renderer>();
-            TextMesh mesh = o.GetComponent<TextMesh>();
-            string drawn = ren is LineRenderer line ? (line.enabled ? " line " + string.Join(" ", line.Points) : "")
-                : ren != null ? " colour " + ren.material.color : mesh != null ? " text " + mesh.color : "";
-            Console.WriteLine(o.name + " at " + o.transform.position + " turn " + Turn(o.transform) + drawn);
+            if (ren is LineRenderer line)
+            {
+                if (line.enabled) text += " line " + string.Join(" ", line.Points);
+            }
+            else if (ren != null) text += " colour " + ren.material.color;
+            if (o.GetComponent<TextMesh>() is TextMesh mesh) text += " text " + mesh.color;
+            Console.WriteLine(text);
         }
     }
 
