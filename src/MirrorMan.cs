@@ -39,8 +39,7 @@ public class MirrorMan : MonoBehaviour
             RaycastHit hit;
             // MirrorMask is a layer number, turned here into a one-bit mask.
             int layerMask = 1 << MirrorMask;
-            // This overload reads the third argument as max distance, not as a layer mask.
-            bool rayHit = Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, layerMask);
+            bool rayHit = Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, layerMask);
 
             if (rayHit && hit.transform.tag == "Mirror")
             {

@@ -310,7 +310,7 @@ public class BoxCollider : Collider
 
 public static class Physics
 {
-    public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Raycast(ray.origin, ray.direction, out hit, maxDistance, -1);
+    public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) => Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask);
 
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
     {
@@ -385,6 +385,8 @@ public record struct Color(float r, float g, float b, float a)
 
 public static class Mathf
 {
+    public const float Infinity = float.PositiveInfinity;
+
     public static float Clamp01(float value) => Math.Max(0f, Math.Min(1f, value));
 
     internal static string Format(params float[] values) =>
