@@ -36,7 +36,7 @@ public class Mirror : MonoBehaviour
     {
         transform.Rotate(0f, Time.deltaTime * mRandomRotateSpd, 0f);
 
-        transform.Translate(Vector3.back * Time.deltaTime * mRandomSpeed);
+        transform.position += Vector3.back * Time.deltaTime * mRandomSpeed;
         // Drifting mirrors are removed once they pass z -30, so spawned ones do not pile up.
         if (transform.position.z < -30f)
             Destroy(gameObject);

@@ -163,8 +163,6 @@ public class Transform : Component
     public Vector3 forward => rotation * new Vector3(0f, 0f, 1f);
 
     public void Rotate(float x, float y, float z) { mLocalRotation *= Quaternion.Euler(x, y, z); }
-
-    public void Translate(Vector3 translation) { position += rotation * translation; }
 }
 
 public class MonoBehaviour : Component

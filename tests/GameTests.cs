@@ -46,14 +46,15 @@ public class GameTests
         Run("wait 0.04");
         Transform mirror = Find("Mirror");
         Quaternion turn = mirror.rotation;
+        float x = mirror.position.x;
         Assert.Equal(15f, mirror.position.z);
-        Assert.InRange(mirror.position.x, -15f, 15f);
+        Assert.InRange(x, -15f, 15f);
         Run("wait 1");
         Assert.Equal(2, Host.Objects.Count(o => o.name == "Mirror"));
         Assert.True(mirror.position.z < 14f);
+        Assert.Equal(x, mirror.position.x);
         Assert.NotEqual(turn, mirror.rotation);
-        mirror.position = new Vector3(0f, 0f, -29.99f);
-        Run("wait 0.1");
+        Run("wait 22.5");
         Assert.DoesNotContain(mirror.gameObject, Host.Objects);
     }
 
