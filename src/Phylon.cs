@@ -68,8 +68,8 @@ public class Phylon : MonoBehaviour
 
 
         // Spins faster as it heats, from 0.1 to 2.1 times mRotateSpeed.
-        float rotAmout = Time.deltaTime * mRotateSpeed * (mHeatTimer * 2f + 0.1f);
-        transform.Rotate(rotAmout, rotAmout, rotAmout);
+        float rotAmount = Time.deltaTime * mRotateSpeed * (mHeatTimer * 2f + 0.1f);
+        transform.Rotate(rotAmount, rotAmount, rotAmount);
     }
 
     public void ForceClear()
