@@ -42,9 +42,9 @@ public class PhylonMan : MonoBehaviour
 
     void AdvanceToNextScene()
     {
-        int mNextSceneIndex = SceneManager.GetActiveScene().buildIndex + 1;
+        int nextSceneIndex = SceneManager.GetActiveScene().buildIndex + 1;
         // On the last scene in the build, nothing loads.
-        if ( mNextSceneIndex < SceneManager.sceneCountInBuildSettings)
-            SceneManager.LoadScene(mNextSceneIndex);
+        if ( nextSceneIndex < SceneManager.sceneCountInBuildSettings)
+            SceneManager.LoadScene(nextSceneIndex);
     }
 }
