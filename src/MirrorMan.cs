@@ -20,12 +20,12 @@ public class MirrorMan : MonoBehaviour
         UpdateMirrorSelect();
 	}
 	
-    public void SelectMirror(Mirror mirror, bool first, bool second)
+    public void SelectMirror(Mirror mirror, bool leftClick, bool rightClick)
     {
         mSelectedMirror = mirror;
         // Left click turns 15 degrees one way, right click 15 the other; left wins if both.
-        if (first) mSelectedMirror.Rotate(15f);
-        else if (second) mSelectedMirror.Rotate(-15f);
+        if (leftClick) mSelectedMirror.Rotate(15f);
+        else if (rightClick) mSelectedMirror.Rotate(-15f);
 
         if (MirrorTurnSfx != null) { mAudioSource.PlayOneShot(MirrorTurnSfx); }
     }
